@@ -20,6 +20,7 @@ public class Missions : MonoBehaviour
 	{
 		self = this;
 		completedText = Tools.t("Миссия выполнена", "Mission Passed");
+		Load();
 	}
 
 	private void Load()
@@ -43,6 +44,7 @@ public class Missions : MonoBehaviour
 		UI.bottomText.text = string.Empty;
 		currentMission++;
 		Player.AddMoney(money);
+		Save();
 		MiniMap.RemoveMarker(Boss.t);
 	}
 

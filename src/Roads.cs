@@ -42,7 +42,7 @@ public class Roads : MonoBehaviour
 		// Candidates exclude the current road and any road whose nearer start is behind the
 		// object; a road is also dropped when both starts are beyond about 31.6 units, since the
 		// 1e3 limit compares squared distances.
-		Road[] a = System.Array.FindAll(roads, el => el != currentRoad && el.Check(t));
+		Road[] a = System.Array.FindAll(roads, el => el != currentRoad && !el.blocked && el.Check(t));
 
 		// If nothing qualifies, the object keeps its current road, or gets the first road when it
 		// has none yet.

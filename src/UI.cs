@@ -56,6 +56,9 @@ public class UI : MonoBehaviour
 		money = t.Find("Money").GetComponent<Text>();
 		// Building CarControls hides that panel, so the car buttons start hidden.
 		carControls = new CarControls();
+		marker = GameObject.Find("NPCMarker");
+		markerT = marker.transform;
+		marker.SetActive(false);
 	}
 
 	private void Start()
