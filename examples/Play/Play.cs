@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -42,15 +43,19 @@ public static class Play
 	{
 		return Capture(() => {
 			string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			string verb = w.Length > 0 ? w[0] : "";
+			// A name may hold spaces ("Mouse X"); the numbers stand after it.
+			int numbers = verb == "hold" ? 1 : verb == "drag" ? 2 : 0;
+			string name = string.Join(" ", w.Skip(1).Take(w.Length - 1 - numbers));
+			GameObject target = GameObject.Find(name);
 			float seconds = 1;
-			GameObject target = w.Length > 1 ? GameObject.Find(w[1]) : null;
-			switch(w.Length > 0 ? w[0] : "") {
+			switch(verb) {
 				case "goto" when target != null: Goto(target.transform); break;
 				case "tap": Engine.Tap(); break;
 				case "car": GameObject.Find("EnterExit")?.GetComponent<EnterExitManager>().EnterExit(); break;
-				case "hold" when w.Length == 3: Engine.SetAxis(w[1], Number(w[2])); break;
+				case "hold" when w.Length > 2: Engine.SetAxis(name, Number(w[^1])); break;
 				case "press" when target != null: Engine.PointerDown(target, new Vector2(0, 0)); break;
-				case "drag" when target != null && w.Length == 4: Engine.Drag(target, new Vector2(Number(w[2]), Number(w[3]))); break;
+				case "drag" when target != null && w.Length > 3: Engine.Drag(target, new Vector2(Number(w[^2]), Number(w[^1]))); break;
 				case "release" when target != null: Engine.PointerUp(target, new Vector2(0, 0)); break;
 				case "wait" when w.Length == 2: seconds = Number(w[1]); break;
 				default:
@@ -120,6 +125,7 @@ public static class Play
 
 		GameObject cam = Obj("Main Camera", Obj("CameraRig", null, 0, 0).AddComponent<MyCamera>().transform, 0, 0);
 		cam.tag = "MainCamera";
+		cam.transform.localPosition = new Vector3(0, 3, -8);
 		cam.AddComponent<Camera>();
 
 		Transform map = Obj("MiniMap", null, 0, 0).transform;
@@ -185,13 +191,14 @@ public static class Play
 		missions.AddComponent<CarStealingTaxi>().car = Car("Taxi", null, 15, -20);
 		missions.AddComponent<NoMissions>();
 
-		// Traffic: a road along z and one after it further right, a car and a pedestrian.
+		// Traffic: a road along z that forks into two, a car and a pedestrian.
 		Transform roads = Obj("Roads", null, 0, 0).transform;
 		roads.gameObject.AddComponent<Roads>();
 		Transform traffic = Obj("Traffic", roads, 0, 0).transform;
 		Transform paths = Obj("Paths", roads, 0, 0).transform;
 		Road("Road1", paths, 56, 0);
 		Road("Road2", paths, 64, 80);
+		Road("Road3", paths, 48, 80);
 		GameObject car = Box("TrafficCar", traffic, 62, 2, new Vector3(2, 1.6f, 4));
 		car.layer = 9;
 		car.AddComponent<Rigidbody>();
