@@ -109,7 +109,7 @@ namespace UnityEngine
 		private static void Each(string method)
 		{
 			foreach(MonoBehaviour b in Behaviours())
-				if(b.started && b.isActiveAndEnabled && !b.destroyed)
+				if(b.started && b.isActiveAndEnabled)
 					Call(b, method);
 		}
 

@@ -19,7 +19,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public float mass = 1;
 		public RigidbodyConstraints constraints;
 		private Vector3 force;
 
@@ -27,7 +26,7 @@ namespace UnityEngine
 
 		internal void Step(float dt)
 		{
-			velocity += force / mass * dt;
+			velocity += force * dt;
 			force = Vector3.zero;
 			for(int i = 0; i < 3; i++)
 				if(((int)constraints & (2 << i)) != 0)
@@ -46,19 +45,17 @@ namespace UnityEngine
 		public bool applyRootMotion = true;
 		/// <summary>Metres a second that a "Forward" of 1 moves the object while root motion is on.</summary>
 		public float rootMotionSpeed = 4;
-		private Dictionary<string, float> floats = new Dictionary<string, float>();
-		private Dictionary<string, bool> bools = new Dictionary<string, bool>();
+		private Dictionary<string, float> parameters = new Dictionary<string, float>();
 		private float time;
 
-		public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0;
-		public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
-		public void SetFloat(string name, float value) { floats[name] = value; }
+		public float GetFloat(string name) => parameters.TryGetValue(name, out float v) ? v : 0;
+		public void SetFloat(string name, float value) { parameters[name] = value; }
 		// Damped: the value closes the share deltaTime / dampTime of the gap.
 		public void SetFloat(string name, float value, float dampTime, float deltaTime)
 		{
 			SetFloat(name, dampTime > 0 ? Mathf.Lerp(GetFloat(name), value, deltaTime / dampTime) : value);
 		}
-		public void SetBool(string name, bool value) { bools[name] = value; }
+		public void SetBool(string name, bool value) { parameters[name] = value ? 1 : 0; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { normalizedTime = time };
 
 		internal void Step(float dt)

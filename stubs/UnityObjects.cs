@@ -83,7 +83,7 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() => transform.GetComponentsInChildren<T>();
 
 		// Finds an active object by name, as Unity does.
-		public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy && !o.destroyed);
+		public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
 
 		internal GameObject Clone(Transform parent)
 		{
@@ -188,7 +188,6 @@ namespace UnityEngine
 
 		public Vector3 InverseTransformPoint(Vector3 p) => InverseTransformDirection(p - position);
 		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-		public Vector3 TransformPoint(Vector3 p) => position + rotation * p;
 		public void Rotate(float x, float y, float z) { localRotation = localRotation * Quaternion.Euler(x, y, z); }
 	}
 

@@ -35,7 +35,7 @@ public class PlayerTests : SceneTest
 		Do("tap;tap;tap;press Joystick;drag Joystick 0 100");
 		UI.Show(false);
 		Assert.Equal(0, CrossPlatformInputManager.GetAxis("Vertical"));
-		Do("press Joystick");
+		Do("press Joystick;drag Joystick 0 100");
 		Assert.Equal(0, CrossPlatformInputManager.GetAxis("Vertical"));
 	}
 
@@ -59,7 +59,6 @@ public class PlayerTests : SceneTest
 		Assert.InRange(rig.eulerAngles.y, 89, 91);
 
 		MyCamera.SetPositionAndRotation(new Vector3(1, 2, 3), Quaternion.identity);
-		Find("Old").rotation = Quaternion.identity;
 		Do("wait 2");
 		Assert.Equal(new Vector3(1, 2, 3), cam.localPosition);
 		Assert.Equal(0, rig.eulerAngles.y, 3);
@@ -70,7 +69,6 @@ public class PlayerTests : SceneTest
 		camPos.transform.localPosition = new Vector3(0, 5, -20);
 		MyCamera.UpdateTarget();
 		Assert.Equal(new Vector3(0, 5, -20), cam.localPosition);
-		MyCamera.Reset();
 	}
 
 	[Fact]
