@@ -39,7 +39,7 @@ public class Roads : MonoBehaviour
 	/// <param name="destination">Куда нужно приехать</param>
 	public static Road GetClosest(Transform t, Road currentRoad, Transform destination)
 	{
-		// Candidates exclude the current road and any road whose nearer start is behind the
+		// Candidates exclude the current road, blocked roads and any road whose nearer start is behind the
 		// object; a road is also dropped when both starts are beyond about 31.6 units, since the
 		// 1e3 limit compares squared distances.
 		Road[] a = System.Array.FindAll(roads, el => el != currentRoad && !el.blocked && el.Check(t));

@@ -1,6 +1,6 @@
 /*
  * Central lookup for interface objects. Awake finds the texts, health bar, joystick, weapon icon,
- * action buttons, money label and car controls by name or child index and stores them in static
+ * action buttons, money label, car controls and NPC marker by name or child index and stores them in static
  * fields. Other scripts then call UI's static methods without holding a reference. These methods
  * work only after this object's Awake has run. Start shows the money and starts Appodeal ads.
  */

@@ -13,7 +13,7 @@ using UnityEngine.UI;
 
 public static class Play
 {
-	public static readonly string[] variants = { "Deliver", "FindPackages", "FindStashes", "GetMoney", "GetProfit" };
+	private static readonly string[] variants = { "Deliver", "FindPackages", "FindStashes", "GetMoney", "GetProfit" };
 	private static Dictionary<string, string> shown = new Dictionary<string, string>();
 
 	public static void Main(string[] args)
@@ -42,28 +42,38 @@ public static class Play
 	public static string Command(string line)
 	{
 		return Capture(() => {
-			string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			string verb = w.Length > 0 ? w[0] : "";
-			// A name may hold spaces ("Mouse X"); the numbers stand after it.
-			int numbers = verb == "hold" ? 1 : verb == "drag" ? 2 : 0;
-			string name = string.Join(" ", w.Skip(1).Take(w.Length - 1 - numbers));
-			GameObject target = GameObject.Find(name);
-			float seconds = 1;
-			switch(verb) {
-				case "goto" when target != null: Goto(target.transform); break;
-				case "tap": Engine.Tap(); break;
-				case "car": GameObject.Find("EnterExit")?.GetComponent<EnterExitManager>().EnterExit(); break;
-				case "hold" when w.Length > 2: Engine.SetAxis(name, Number(w[^1])); break;
-				case "press" when target != null: Engine.PointerDown(target, new Vector2(0, 0)); break;
-				case "drag" when target != null && w.Length > 3: Engine.Drag(target, new Vector2(Number(w[^2]), Number(w[^1]))); break;
-				case "release" when target != null: Engine.PointerUp(target, new Vector2(0, 0)); break;
-				case "wait" when w.Length == 2: seconds = Number(w[1]); break;
-				default:
-					Console.WriteLine("Error: unknown command or name: " + line);
-					return;
+			try {
+				Execute(line);
 			}
-			Run(seconds);
+			catch(FormatException) {
+				Console.WriteLine("Error: not a number: " + line);
+			}
 		});
+	}
+
+	private static void Execute(string line)
+	{
+		string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		string verb = w.Length > 0 ? w[0] : "";
+		// A name may hold spaces ("Mouse X"); the numbers stand after it.
+		int numbers = verb == "hold" ? 1 : verb == "drag" ? 2 : 0;
+		string name = string.Join(" ", w.Skip(1).Take(w.Length - 1 - numbers));
+		GameObject target = GameObject.Find(name);
+		float seconds = 1;
+		switch(verb) {
+			case "goto" when target != null: Goto(target.transform); break;
+			case "tap": Engine.Tap(); break;
+			case "car": GameObject.Find("EnterExit")?.GetComponent<EnterExitManager>().EnterExit(); break;
+			case "hold" when w.Length > 2: Engine.SetAxis(name, Number(w[^1])); break;
+			case "press" when target != null: Engine.PointerDown(target, new Vector2(0, 0)); break;
+			case "drag" when target != null && w.Length > 3: Engine.Drag(target, new Vector2(Number(w[^2]), Number(w[^1]))); break;
+			case "release" when target != null: Engine.PointerUp(target, new Vector2(0, 0)); break;
+			case "wait" when w.Length == 2: seconds = Number(w[1]); break;
+			default:
+				Console.WriteLine("Error: unknown command or name: " + line);
+				return;
+		}
+		Run(seconds);
 	}
 
 	private static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
@@ -102,7 +112,7 @@ public static class Play
 	}
 
 	/// <summary>Puts what the player controls, on foot or in a car, beside the target.</summary>
-	public static void Goto(Transform target)
+	private static void Goto(Transform target)
 	{
 		Vector3 pos = target.position + new Vector3(0.5f, 0, 0);
 		if(Player.human.car != null) {
