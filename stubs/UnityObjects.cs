@@ -37,10 +37,10 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			var go = original is Component c ? c.gameObject : (GameObject)original;
+			var go = (GameObject)original;
 			GameObject copy = go.Clone(null);
 			copy.name = go.name + "(Clone)";
-			return original is Component ? copy.GetComponent(original.GetType()) : copy;
+			return copy;
 		}
 	}
 
@@ -106,7 +106,6 @@ namespace UnityEngine
 	{
 		public GameObject gameObject;
 		public Transform transform => gameObject.transform;
-		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 		public bool CompareTag(string t) => gameObject.CompareTag(t);
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
