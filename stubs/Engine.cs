@@ -73,12 +73,11 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
-			var live = Behaviours();
-			foreach(MonoBehaviour b in live.Where(b => !b.awoken)) {
+			foreach(MonoBehaviour b in Components<MonoBehaviour>().Where(b => !b.awoken)) {
 				b.awoken = true;
 				Call(b, "Awake");
 			}
-			foreach(MonoBehaviour b in Behaviours().Where(b => !b.started && b.enabled)) {
+			foreach(MonoBehaviour b in Components<MonoBehaviour>().Where(b => !b.started && b.enabled)) {
 				b.started = true;
 				Call(b, "Start");
 			}
@@ -103,12 +102,11 @@ namespace UnityEngine
 			Input.tapped = false;
 		}
 
-		private static List<MonoBehaviour> Behaviours() => Components<MonoBehaviour>().ToList();
 		private static IEnumerable<T> Components<T>() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
 
 		private static void Each(string method)
 		{
-			foreach(MonoBehaviour b in Behaviours())
+			foreach(MonoBehaviour b in Components<MonoBehaviour>())
 				if(b.started && b.isActiveAndEnabled)
 					Call(b, method);
 		}
