@@ -15,6 +15,7 @@ public static class Play
 {
 	private static readonly string[] variants = { "Deliver", "FindPackages", "FindStashes", "GetMoney", "GetProfit" };
 	private static Dictionary<string, string> shown = new Dictionary<string, string>();
+	private static Text money;
 
 	public static void Main(string[] args)
 	{
@@ -35,6 +36,7 @@ public static class Play
 		Engine.NewScene();
 		shown.Clear();
 		Build(typeof(Missions).Assembly.GetType(variant));
+		money = GameObject.Find("Money").GetComponent<Text>();
 		return Capture(() => Run(1));
 	}
 
@@ -98,7 +100,7 @@ public static class Play
 			Show("bottom", UI.bottomText.text);
 			Show("top", UI.topText.text);
 			Show("passed", UI.missionCompletedText.enabled ? UI.missionCompletedText.text : "");
-			Show("money", GameObject.Find("Money").GetComponent<Text>().text);
+			Show("money", money.text);
 			Show("mission", Missions.currentMission.ToString());
 		});
 	}
