@@ -25,6 +25,7 @@ public class Deliver : MonoBehaviour {
         UI.bottomText.text = Tools.t("Направляйтесь к зеленому маркеру на миникарте, чтобы встретиться с Винсентом", "Follow the green point on radar to meet Vincent");
         yield return new WaitUntil(() => Tools.getDist(Player.t, Boss.t) < 4);
         Boss.t.rotation = Quaternion.LookRotation(Player.t.position - Boss.t.position);
+        MiniMap.RemoveMarker(Boss.t);
         Dialog.AddPhrase(Tools.t("<color=yellow>Привет, Винсент! Есть работа для меня?</color>", "<color=yellow>Hi, Vincent! Do you have any job for me?</color>"),
             emotions.none);
         Dialog.AddPhrase(Tools.t("Да, есть кое-что. Нужно распостранить этот товар. Сможешь?",

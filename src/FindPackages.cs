@@ -25,6 +25,7 @@ public class FindPackages : MonoBehaviour {
         UI.bottomText.text = Tools.t("Направляйтесь к зеленому маркеру на миникарте, чтобы встретиться с Лео", "Follow the green point on radar to meet Leo");
         yield return new WaitUntil(()=> Tools.getDist(Player.t, Boss.t) < 4);
         Boss.t.rotation = Quaternion.LookRotation(Player.t.position - Boss.t.position);
+        MiniMap.RemoveMarker(Boss.t);
         Dialog.AddPhrase(Tools.t("<color=yellow>Привет, Лео! Мне сказали, у тебя есть для меня работа</color>", "<color=yellow>Hi, Leo! I've heard you have a job for me</color>"),
             emotions.none);
         Dialog.AddPhrase(Tools.t("Да, слушай, мой поставщик спрятал на стройке несколько пакетов с товаром. Найди их"

@@ -25,6 +25,7 @@ public class FindStashes : MonoBehaviour {
         UI.bottomText.text = Tools.t("Направляйтесь к зеленому маркеру на миникарте, чтобы встретиться с Алексом", "Follow the green point on radar to meet Alex");
         yield return new WaitUntil(()=> Tools.getDist(Player.t, Boss.t) < 4);
         Boss.t.rotation = Quaternion.LookRotation(Player.t.position - Boss.t.position);
+        MiniMap.RemoveMarker(Boss.t);
         Dialog.AddPhrase(Tools.t("<color=yellow>Дарова, Алекс! Подкинешь работу?</color>", "<color=yellow>Hi, Alex! Do you have a job for me?</color>"), emotions.none);
         Dialog.AddPhrase(Tools.t("Привет, да. Барыга спрятал несколько заначек на пляже, нужно их найти", "Hi, yes. My drug dealer hid few stashes on the beach. Can you find them?"), emotions.none);
         Dialog.AddPhrase(Tools.t("<color=yellow>Ок, скоро буду</color>", "<color=yellow>Yes, I'll do it</color>"), emotions.none);

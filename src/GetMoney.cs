@@ -25,6 +25,7 @@ public class GetMoney : MonoBehaviour {
         UI.bottomText.text = Tools.t("Направляйтесь к зеленому маркеру на миникарте, чтобы встретиться с Винсентом", "Follow the green point on radar to meet Vincent");
         yield return new WaitUntil(()=> Tools.getDist(Player.t, Boss.t) < 4);
         Boss.t.rotation = Quaternion.LookRotation(Player.t.position - Boss.t.position);
+        MiniMap.RemoveMarker(Boss.t);
         Dialog.AddPhrase(Tools.t("<color=yellow>Здравствуй, Винсент! Мне нужна работа, предложишь что-нибудь?</color>", 
             "<color=yellow>Hi, Vincent! I need a job, do you have something?</color>"), emotions.none);
         Dialog.AddPhrase(Tools.t("Есть одно дельце специально для тебя. Нужно забрать деньги у должников",

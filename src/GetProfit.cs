@@ -28,6 +28,7 @@ public class GetProfit : MonoBehaviour {
         UI.bottomText.text = Tools.t("Направляйтесь к зеленому маркеру на миникарте, чтобы встретиться с Луиджи", "Follow the green point on radar to meet Luigy");
         yield return new WaitUntil(() => Tools.getDist(Player.t, Boss.t) < 4);
         Boss.t.rotation = Quaternion.LookRotation(Player.t.position - Boss.t.position);
+        MiniMap.RemoveMarker(Boss.t);
         Dialog.AddPhrase(Tools.t("Здравствуй, Стив. Мне нужно собрать прибыль с моих точек. Сделаешь?", "Hi Steve. I need to take profit from my stalls. Can you do it for me?"), emotions.none);
         Dialog.AddPhrase(Tools.t("<color=yellow>Да, конечно</color>", "<color=yellow>Yes, of course</color>"), emotions.none);
         Dialog.self.StartDialog();

@@ -26,9 +26,8 @@ using UnityEngine;
     void UpdateSpeed(out float carSpeed)
     {
 
-        // This is the world-space z component of velocity, not the speed along the walker's
-        // facing.
-        carSpeed = body.velocity.z;
+        // The speed along the walker's facing.
+        carSpeed = Vector3.Dot(body.velocity, transform.forward);
     }
 	
 	void OnAIUpdate(float steering, float brake, float throttle,bool isUpSideDown){

@@ -133,10 +133,10 @@ public class Road
 	private void GeneratePoints()
 	{
 		int j = 0;
-		// With 105 vertices each list gets 105/10+1 = 11 slots; the forward loop fills i = 5, 15,
-		// ..., 95 and the backward loop fills i = 99, 89, ..., 9, ten points each.
-		points = new Vector3[vc / offset + 1];
-		points2 = new Vector3[vc / offset + 1];
+		// Each list gets one slot per point of its loop and one more: with 105 vertices the forward
+		// loop fills i = 5, 15, ..., 95 and the backward loop i = 99, 89, ..., 9, ten points each.
+		points = new Vector3[(vc - 6) / offset + 2];
+		points2 = new Vector3[(vc - 7) / offset + 2];
 
 		// при 5 и при vc - 6 - оптимальные числа, ближе к краям будут отрицательные вершины, что вызывает ошибки
 		for(int i = 5; i < vc; i += offset) {
@@ -158,7 +158,7 @@ public class Road
 		}
 		// The last slot extends the path past its end: LerpUnclamped with t=5 from the second-last
 		// to the last point lands four spacings beyond the last point.
-		points[j] = Vector3.LerpUnclamped(points[j - 2], points[j - 1], 5);
+		points[points.Length - 1] = Vector3.LerpUnclamped(points[points.Length - 3], points[points.Length - 2], 5);
 		points2[j] = Vector3.LerpUnclamped(points2[j - 2], points2[j - 1], 5);
 	}
 

@@ -25,6 +25,7 @@ public class Stashes : MonoBehaviour {
 		MiniMap.AddMarker (Boss.t, "Point", Color.yellow );
 		yield return new WaitUntil (()=> Tools.getDist (Player.t, Boss.t) < 4);
 		Boss.t.rotation = Quaternion.LookRotation (Player.t.position - Boss.t.position);
+		MiniMap.RemoveMarker (Boss.t);
 
 		Dialog.AddPhrase (Tools.t("Барыга спрятал в городе несколько заначек", "Dealer hid few stashes in the city"));
 		Dialog.AddPhrase (Tools.t("Найди их и принеси мне как можно быстрее", "Find them and bring them to me as soon as possible"));

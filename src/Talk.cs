@@ -32,10 +32,10 @@ public class Talk : MonoBehaviour {
 
 	IEnumerator Mission () {
 		MiniMap.AddMarker (Boss.t, "Point", Color.yellow );
-		// The boss marker added here stays on the map; a second one is added when the player
-		// returns.
+		// The boss marker is taken off on arrival and added again for the return.
 		yield return new WaitUntil (()=> Tools.getDist (Player.t, Boss.t) < 4);
 		Boss.t.rotation = Quaternion.LookRotation (Player.t.position - Boss.t.position);
+		MiniMap.RemoveMarker (Boss.t);
 
 		Dialog.AddPhrase (Tools.t("Тут, недалеко, живет один таксист, я хочу, чтобы он работал на меня. Поговори с ним", "One taxi driver lives not far away from here. I want to make him work for me. Talk to him"));
 		Dialog.self.StartDialog ();

@@ -23,6 +23,7 @@ public class TestDrive : MonoBehaviour {
 		MiniMap.AddMarker (Boss.t, "Point", Color.yellow );
 		yield return new WaitUntil (()=> Tools.getDist (Player.t, Boss.t) < 4);
 		Boss.t.rotation = Quaternion.LookRotation (Player.t.position - Boss.t.position);
+		MiniMap.RemoveMarker (Boss.t);
 
 		Dialog.AddPhrase (Tools.t("Посмотрим, как ты за рулем", "Let's see how you are able to drive"));
 		Dialog.AddPhrase (Tools.t("Бери мою тачку и прокатись вокруг города", "Take my car and drive around the city"));

@@ -154,17 +154,18 @@ public class PlayerTests : SceneTest
 	{
 		Start();
 		Transform map = Find("MapCamera"), area = Find("MapArea");
+		Assert.Equal(1, area.childCount);
 		Do("goto Boss");
 		Assert.Equal(Player.t.position.x, map.position.x, 3);
 		Assert.Equal(Player.t.position.z, map.position.z, 3);
-		Assert.Equal(1, area.childCount);
+		Assert.Equal(0, area.childCount);
 		Do("tap;tap;tap");
-		Assert.Equal(6, area.childCount);
+		Assert.Equal(5, area.childCount);
 		MiniMap.RemoveMarker(Find("Narko1"));
 		Do("wait 0.1");
-		Assert.Equal(5, area.childCount);
+		Assert.Equal(4, area.childCount);
 		MiniMap.AddMarkers("Shop", Color.white);
-		Assert.Equal(7, area.childCount);
+		Assert.Equal(6, area.childCount);
 		Do("goto Old;car;press Gas;wait 1");
 		Assert.Equal(Find("Old").position.z, map.position.z, 3);
 		MiniMap.Show(false);

@@ -56,6 +56,21 @@ public class WorldTests : SceneTest
 	}
 
 	[Fact]
+	public void RoadPointsKeepTheirSpacingWhateverTheVertexCount()
+	{
+		// forward points at z = 4, 14, ..., then one four spacings past the last
+		foreach(int count in new[] { 46, 47 }) {
+			var vertices = new Vector3[count];
+			for(int i = 0; i < count; i++)
+				vertices[i] = new Vector3(i % 2 * 8, 0, i / 2 * 2);
+			var road = new GameObject("Road" + count);
+			road.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = vertices };
+			Vector3[] points = new Road(road.transform).GetPoints(road.transform);
+			Assert.Equal(new float[] { 4, 14, 24, 34, 44, 84 }, points.Select(p => p.z));
+		}
+	}
+
+	[Fact]
 	public void PedestrianWalksAsTheTrafficAIHandsOverAndStaysUpright()
 	{
 		Start();
@@ -68,6 +83,12 @@ public class WorldTests : SceneTest
 
 		// faster than the AI's cruise speed: it brakes, and speed stops at 0
 		walker.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 3);
+		Do("wait 2");
+		Assert.Equal(0, animator.GetFloat("Speed"), 2);
+
+		// the same pace along x
+		walker.transform.rotation = Quaternion.Euler(0, 90, 0);
+		walker.GetComponent<Rigidbody>().velocity = new Vector3(3, 0, 0);
 		Do("wait 2");
 		Assert.Equal(0, animator.GetFloat("Speed"), 2);
 	}
