@@ -18,7 +18,7 @@ public class Human : MonoBehaviour
 	private const float movingTurnSpeed = 360.0f;
 	private const float stationaryTurnSpeed = 180.0f;
 	private const float gravityMultiplier = 2f;
-	private float groundCheckDistance = 0.3f; 								// The distance to check if the character is on the ground
+	private float groundCheckDistance = origGroundCheckDistance; 								// The distance to check if the character is on the ground
 	private const float origGroundCheckDistance = 0.3f;
 
 #pragma warning disable 0649
