@@ -12,7 +12,7 @@ public class TSAntiRollBar : MonoBehaviour
 	void FixedUpdate()
 	{
 		var antiRollBarForce = (wheel1.compression - wheel2.compression) * coefficient;
-		wheel1.AntiRollBarForce = (antiRollBarForce);
-		wheel2.AntiRollBarForce = (-antiRollBarForce);    
+		wheel1.AntiRollBarForce = antiRollBarForce;
+		wheel2.AntiRollBarForce = -antiRollBarForce;    
 	}
 }

@@ -45,7 +45,7 @@ public class Talk : MonoBehaviour {
 		UI.bottomText.text = Tools.t("Поговорите с таксистом", "Talk with the taxi driver");
 		
 		yield return new WaitUntil (()=> Tools.getDist (Player.t, taxist) < 4);
-		taxist.transform.rotation = Quaternion.LookRotation (Player.t.position - taxist.transform.position);
+		taxist.rotation = Quaternion.LookRotation (Player.t.position - taxist.position);
 
 		Dialog.AddPhrase (Tools.t("Я знаю зачем ты пришел. Я не буду работать на твоего босса. Вали отсюда", "I know why you came. I'm not going to work for your boss. Fuck off"));
 		Dialog.self.StartDialog ();
