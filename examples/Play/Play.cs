@@ -216,9 +216,9 @@ public static class Play
 		car.AddComponent<Rigidbody>();
 		car.AddComponent<CarController>();
 		car.AddComponent<TrafficCar>();
-		car.AddComponent<TSAntiRollBar>();
-		car.GetComponent<TSAntiRollBar>().wheel1 = Obj("WheelL", car.transform, 61, 3.5f).AddComponent<TSSimpleCar_Wheel>();
-		car.GetComponent<TSAntiRollBar>().wheel2 = Obj("WheelR", car.transform, 63, 3.5f).AddComponent<TSSimpleCar_Wheel>();
+		TSAntiRollBar antiRollBar = car.AddComponent<TSAntiRollBar>();
+		antiRollBar.wheel1 = Obj("WheelL", car.transform, 61, 3.5f).AddComponent<TSSimpleCar_Wheel>();
+		antiRollBar.wheel2 = Obj("WheelR", car.transform, 63, 3.5f).AddComponent<TSSimpleCar_Wheel>();
 		GameObject walker = Box("Pedestrian", traffic, 66, 10, new Vector3(0.6f, 2, 0.6f));
 		walker.AddComponent<Rigidbody>();
 		walker.AddComponent<Animator>();
